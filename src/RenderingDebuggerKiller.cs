@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public static class RenderingDebuggerKiller
+{
+    /// <summary>
+    /// Unity calls this once, before the first scene loads.
+    /// </summary>
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+    static void DisableDebugger()
+    {
+    }
+}
