@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Rendering;
 
 public static class RenderingDebuggerKiller
 {
@@ -8,5 +9,6 @@ public static class RenderingDebuggerKiller
     [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     static void DisableDebugger()
     {
+        DebugManager.instance.enableRuntimeUI = false;
     }
 }

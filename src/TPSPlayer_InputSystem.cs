@@ -116,7 +116,7 @@ public class TPSPlayer_InputSystem : MonoBehaviour
 
 
         // 接地と重力
-        bool isGrounded = true;
+        bool isGrounded = controller.isGrounded;
 
         if (isGrounded) coyoteTimer = coyoteTime;
         else coyoteTimer -= Time.deltaTime;
