@@ -37,7 +37,7 @@ public struct Quaternion
     N.Quaternion q;
     public static Quaternion Euler(float x, float y, float z) =>
         new() { q = N.Quaternion.CreateFromYawPitchRoll(y * Mathf.Deg2Rad, x * Mathf.Deg2Rad, z * Mathf.Deg2Rad) };
-    public static Quaternion LookRotation(Vector3 forward, Vector3 up) => Euler(0, Atan2(forward.x, forward.z) * Mathf.Rad2Deg, 0);  // level
+    public static Quaternion LookRotation(Vector3 forward, Vector3 up) => Euler(0, Atan2(forward.x, forward.z) * Mathf.Rad2Deg, 0);  // yaw only
     public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => new() { q = N.Quaternion.Slerp(a.q, b.q, Mathf.Clamp01(t)) };
     public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
     {
