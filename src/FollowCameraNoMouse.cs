@@ -36,9 +36,9 @@ public class FollowCameraNoMouse : MonoBehaviour
 
         if (Physics.SphereCast(from, collisionRadius, dir.normalized, out var hit, dist, collisionMask, QueryTriggerInteraction.Ignore))
         {
-            // Back off 1.1 radii from the hit along the ray so the camera stays just clear of the
-            // surface.
-            desiredPos = hit.point - dir.normalized * (collisionRadius * 1.1f);
+            // Stop on the ray a tenth of a radius short of where the sphere meets the surface, so
+            // the camera stays just clear of it.
+            desiredPos = from + dir.normalized * (hit.distance - collisionRadius * 0.1f);
         }
 
         // 滑らかに適用

@@ -144,7 +144,7 @@ public class Animator : Component
     public bool GetBool(string name) => GetFloat(name) != 0;
 }
 
-public struct RaycastHit { public Vector3 point; }
+public struct RaycastHit { public float distance; }
 
 public struct LayerMask { public static implicit operator LayerMask(int value) => new(); }  // layers are not modelled
 
@@ -154,7 +154,7 @@ public static class Physics
 {
     internal static IEnumerable<BoxCollider> boxes => Host.components.OfType<BoxCollider>();
 
-    // Centimetre steps; boxes it overlaps at the origin are ignored.
+    // Centimetre steps; distance is how far the centre moved; boxes it overlaps at the origin are ignored.
     public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo,
         float maxDistance, LayerMask layerMask, QueryTriggerInteraction queryTriggerInteraction)
     {
@@ -163,9 +163,8 @@ public static class Physics
         for (float t = 0; t <= maxDistance; t += 0.01f)
         {
             Vector3 centre = origin + direction * t;
-            var box = struck.FirstOrDefault(b => b.Touches(centre, radius));
-            if (box == null) continue;
-            hitInfo.point = box.Closest(centre);
+            if (!struck.Any(b => b.Touches(centre, radius))) continue;
+            hitInfo.distance = t;
             return true;
         }
         return false;

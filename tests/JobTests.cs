@@ -20,7 +20,7 @@ public class JobTests
     [InlineData("w leftShift 116|space", "VerticalSpeed=4.69")]       // off the edge, in coyote time
     [InlineData("w leftShift 124|space 120", "VerticalSpeed=-40.00")] // after it: no jump, a capped fall
     [InlineData("w 120|120", "camera=(0.00, 2.39, 2.10)")]
-    [InlineData("120", "camera=(0.00, 1.38, -2.27)")]                 // the wall's face is at z = -2.5
+    [InlineData("120", "camera=(0.00, 1.52, -2.23)")]                 // the wall's face is at z = -2.5
     public void Answers(string lines, params string[] parts)
     {
         string answer = null;
