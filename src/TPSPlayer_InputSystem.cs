@@ -73,7 +73,7 @@ public class TPSPlayer_InputSystem : MonoBehaviour
 
     void Update()
     {
-        Vector2 m = player.Move.ReadValue<Vector2>();
+        Vector2 move = player.Move.ReadValue<Vector2>();
         bool sprint = player.Sprint.IsPressed();
 
         // Jump入力のバッファ
@@ -92,7 +92,7 @@ public class TPSPlayer_InputSystem : MonoBehaviour
         Vector3 forward = Vector3.Scale(cam.forward, new Vector3(1, 0, 1)).normalized;
         Vector3 right = cam.right;
 
-        Vector3 moveDir = forward * m.y + right * m.x;
+        Vector3 moveDir = forward * move.y + right * move.x;
         // Clamp only above length 1, so diagonals are not faster but a partial stick still moves
         // slower.
         if (moveDir.sqrMagnitude > 1f) moveDir.Normalize();
@@ -102,7 +102,7 @@ public class TPSPlayer_InputSystem : MonoBehaviour
         if (moveDir.sqrMagnitude > 0.0001f)
         {
             // 横入力の影響を計算して向きを決める
-            Vector3 facing = forward * m.y + right * (m.x * strafeFacingWeight);
+            Vector3 facing = forward * move.y + right * (move.x * strafeFacingWeight);
             if (facing.sqrMagnitude > 0.0001f)
             {
                 Quaternion target = Quaternion.LookRotation(facing.normalized, Vector3.up);
@@ -176,7 +176,7 @@ public class TPSPlayer_InputSystem : MonoBehaviour
         if (animator)
         {
             // Speed is 0.5 at full walk and 1 at full sprint, damped over 0.1 s.
-            float targetSpeed = Mathf.Clamp01(m.magnitude) * (sprint ? 1f : 0.5f);
+            float targetSpeed = Mathf.Clamp01(move.magnitude) * (sprint ? 1f : 0.5f);
 
             if (HasParam("Speed"))
                 animator.SetFloat("Speed", targetSpeed, 0.1f, Time.deltaTime);
