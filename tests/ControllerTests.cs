@@ -2,9 +2,9 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using Xunit;
 
-public class JobTests
+public class ControllerTests
 {
-    public JobTests() => Program.Start();
+    public ControllerTests() => Program.Start();
 
     // Lines split by |; the last answer holds each part.
     [Theory]
